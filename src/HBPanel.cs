@@ -1,0 +1,177 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class HBPanel : MonoBehaviour
+{
+    UnityEngine.UI.Image imgCoin;
+    UnityEngine.UI.Text txtCoin;
+
+    UnityEngine.UI.Image imgGet;
+    UnityEngine.UI.Text txtGet;
+    Vector3 posGet;
+
+    UnityEngine.UI.Button btnClick;
+    Image imgDot;
+
+    Tweener tweener;
+    Tweener tweener2;
+    Transform finger;
+
+
+    private void Awake()
+    {
+        Init();
+    }
+
+    public void Init()
+    {
+        imgCoin = Util.GetChildControl<UnityEngine.UI.Image>(gameObject, "imgCoin");
+        txtCoin = Util.GetChildControl<UnityEngine.UI.Text>(gameObject, "txtGold");
+
+        imgGet = Util.GetChildControl<UnityEngine.UI.Image>(gameObject, "imgGet");
+        txtGet = Util.GetChildControl<Text>(gameObject, "imgGet/txtGet");
+        posGet = imgGet.transform.localPosition;
+        imgGet.gameObject.SetActive(false);
+        
+        btnClick = Util.GetChildControl<UnityEngine.UI.Button>(gameObject, "Button");
+        imgDot = Util.GetChildControl<Image>(gameObject, "Button/imgDot");
+        imgDot.gameObject.SetActive(false);
+
+        finger = Util.GetChildControl<Transform>(gameObject, "Button/Finger");
+        finger.gameObject.SetActive(false);
+    }
+
+    void OnDestroy()
+    {
+        ClearMsg();
+    }
+
+    private void OnEnable()
+    {
+        int hbcount = Singleton<HBSDKMgr>.Instance.curHBCount;
+        txtCoin.text = AcNumMgr.ACNum(hbcount);
+        
+        imgGet.gameObject.SetActive(false);
+        finger.gameObject.SetActive(false);
+        imgDot.gameObject.SetActive(Singleton<HBSDKMgr>.Instance.IsWithdrawRedotShow());
+
+        ShowTutorial();
+        InitMsg();
+    }
+
+    private void OnDisable()
+    {
+        ClearMsg();
+    }
+
+    void InitMsg()
+    {
+        Send.RegisterMsg(SendType.GetHB, GetHB);
+        Send.RegisterMsg(SendType.HBBeansChange, HBBeansChange);
+        Send.RegisterMsg(SendType.SetFlyHBTarget, SetFlyHBTarget);
+        Send.RegisterMsg(SendType.HBCheckRedDot, HBCheckRedDot);
+        btnClick.onClick.AddListener(OnClick);
+    }
+
+    void ClearMsg()
+    {
+        Send.UnregisterMsg(SendType.GetHB, GetHB);
+        Send.UnregisterMsg(SendType.HBBeansChange, HBBeansChange);
+        Send.UnregisterMsg(SendType.SetFlyHBTarget, SetFlyHBTarget);
+        Send.UnregisterMsg(SendType.HBCheckRedDot, HBCheckRedDot);
+        btnClick.onClick.RemoveListener(OnClick);
+    }
+
+    void GetHB(params object[] objs)
+    {
+        int count = (int)objs[0];
+        txtCoin.text = AcNumMgr.ACNum(Singleton<HBSDKMgr>.Instance.curHBCount);
+        txtGet.text = "+" + count;
+
+        tweener?.Kill();
+        tweener2?.Kill();
+
+        imgGet.transform.localPosition = posGet;
+        ResetColor();
+        imgGet.gameObject.SetActive(true);
+
+        tweener = imgGet.transform.DOLocalMoveY(posGet.y - 50, 0.5f).OnComplete(() =>
+        {
+            tweener = imgGet.DOFade(0f, 1f);
+            tweener2 = txtGet.DOFade(0f, 1f); ;
+        });
+
+        ShowTutorial();
+    }
+
+    void HBBeansChange(params object[] objs)
+    {
+        txtCoin.text = AcNumMgr.ACNum(Singleton<HBSDKMgr>.Instance.curHBCount);
+    }
+
+    void HBCheckRedDot(params object[] objs)
+    {
+        if (!HBRedeemWindow.Instance.gameObject.activeSelf)
+            imgDot.gameObject.SetActive(Singleton<HBSDKMgr>.Instance.IsWithdrawRedotShow());
+    }
+
+    void SetFlyHBTarget(params object[] objs)
+    {
+        HBConfig config = (HBConfig)objs[0];
+        int levelDiff = (int)objs[1];
+        Vector3 targeposition = (Vector3)objs[2];
+        bool isBoss = (bool)objs[3];
+
+        int curBossScore = (int)objs[4];
+        bool isGrouping = (bool)objs[5];
+        float realCoin = (float)objs[6];
+                
+        Vector3 toPosition = imgCoin.transform.position;
+        SingletonMonoBehavior<GainCoinCtrl>.Instance.ShowFlyEffect(config, levelDiff, targeposition,
+            toPosition, isBoss, curBossScore, isGrouping, realCoin);
+    }
+
+    void ShowTutorial()
+    {
+        if (Singleton<HBSDKMgr>.Instance.curHBCount >= 3000
+            && !SingletonMonoBehavior<HBMgr>.Instance.HBRedeemClick)
+        {
+            finger.gameObject.SetActive(true);
+        }
+    }
+
+    void ResetColor()
+    {
+        Color colorImage = imgGet.color;
+        colorImage.a = 1f;
+        Color colorText = txtGet.color;
+        colorText.a= 1f;
+
+        imgGet.color = colorImage;
+        txtGet.color = colorText;
+    }
+
+    void OnClick()
+    {
+        if (Singleton<HBSDKMgr>.Instance.curHBCount >= 3000
+            && !SingletonMonoBehavior<HBMgr>.Instance.HBRedeemClick
+            && finger.gameObject.activeSelf)
+        {
+            SingletonMonoBehavior<HBMgr>.Instance.HBRedeemClick = true;
+            finger.gameObject.SetActive(false);
+        }
+
+        Singleton<WindowMgr>.Instance.OpenWindow<HBRedeemWindow>();
+        Singleton<HBSDKMgr>.Instance.SendEvent("withdraw", "");
+
+        SingletonMonoBehavior<HBMgr>.Instance.HBDotTip = false;
+        imgDot.gameObject.SetActive(false);
+
+        if (SingletonMonoBehavior<HBMgr>.Instance.canRefreshRecord)
+        {
+            SingletonMonoBehavior<HBMgr>.Instance.canRefreshRecord = false;
+            Singleton<HBSDKMgr>.Instance.GetWithdrawRecord();
+        }
+    }
+}
