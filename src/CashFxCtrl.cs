@@ -14,12 +14,18 @@ public class CashFxCtrl : SingletonMonoBehavior<CashFxCtrl>
 
     private void InitMsg()
     {
-
+        Send.RegisterMsg(SendType.AddCash, AddCash);
     }
 
     private void ClearMsg()
     {
+        Send.UnregisterMsg(SendType.AddCash, AddCash);
+    }
 
+    // 送到洞口时钱飘起来
+    private void AddCash(object[] objs)
+    {
+        ShowCashUp(SingletonMonoBehavior<AntCtrl>.Instance.spawnPos);
     }
 
     public void ShowCashUp(Vector3 pos, float scale = 1, float height = 1, float time = 1)

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Daldatix.PlayTheBall.FlooringGame;
 
 public class NewHBWithDrawConfig
 {

@@ -42,7 +42,7 @@ public class VipAntCtrl : SingletonMonoBehavior<VipAntCtrl>
     void ClickVip(object[] objs)
     {
         pause = true;
-        BaseWindowWrapper<VIPBonusWindow>.Instance.OpenWindow(RewardWinType.VIP, CallBack);
+        BaseWindowWrapper<FreeCashWindow>.Instance.OpenWindow(RewardWinType.VIP, CallBack);
     }
 
     public void CallBack(bool success)

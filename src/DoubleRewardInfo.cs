@@ -1,0 +1,8 @@
+public class DoubleRewardInfo
+{
+    public DoubleRewardType type;
+
+    public void GetReward()
+    {
+    }
+}

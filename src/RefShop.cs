@@ -1,0 +1,4 @@
+public class RefShop : RefBase
+{
+    public int ItemId;
+}

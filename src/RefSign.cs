@@ -1,0 +1,4 @@
+public class RefSign : RefBase
+{
+    public int Day;
+}
