@@ -94,22 +94,30 @@ static class Program
         return t.parent == null ? part : PathOf(t.parent) + "/" + part;
     }
 
-    /// <summary>A hierarchy path from a root object; "name[N]" is the N-th child of that name, from 0.</summary>
+    /// <summary>
+    /// A hierarchy path from a root object; "name[N]" is the N-th child of that name, from 0. A name may hold "/"
+    /// (the pool names its objects so): the longest name that fits is taken.
+    /// </summary>
     static GameObject Find(string path)
     {
         IEnumerable<Transform> level = GameObject.Roots.Select(g => g.transform);
+        string[] parts = path.Split('/');
         Transform found = null;
-        foreach (string part in path.Split('/'))
+        for (int i = 0; i < parts.Length;)
         {
-            string name = part;
-            int index = 0;
-            int open = part.LastIndexOf('[');
-            if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out index))
-                name = part.Substring(0, open);
-            found = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
+            found = null;
+            for (int j = parts.Length; j > i && found == null; j--)
+            {
+                string name = string.Join("/", parts, i, j - i);
+                int index = 0, open = name.LastIndexOf('[');
+                if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out index))
+                    name = name.Substring(0, open);
+                found = level.Where(t => t.name == name).Skip(index).FirstOrDefault();
+                if (found != null) i = j;
+            }
             if (found == null) { Console.Error.WriteLine("no object at " + path); return null; }
             level = found.Cast<Transform>();
         }
-        return found?.gameObject;
+        return found.gameObject;
     }
 }

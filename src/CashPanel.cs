@@ -63,7 +63,7 @@ public class CashPanel : MonoBehaviour
         if (clickCount > 0)
         {
             curTime += Time.deltaTime;
-            if (curTime >= maxClick)
+            if (curTime >= maxTime)
             {
                 curTime = 0;
                 clickCount = 0;
@@ -71,7 +71,15 @@ public class CashPanel : MonoBehaviour
         }
     }
 
+    // 快速点五下打开作弊窗口
     private void OnCheatClick()
     {
+        clickCount++;
+        if (clickCount >= maxClick)
+        {
+            curTime = 0;
+            clickCount = 0;
+            Singleton<WindowMgr>.Instance.OpenWindow<CheatWindow>();
+        }
     }
 }

@@ -3,9 +3,15 @@ using UnityEngine.UI;
 public class CheatWindow : BaseWindowWrapper<CheatWindow>
 {
     private Button btnClose;
+    private Button btnAddCash;
+    private Button btnCompleteItem;
+    private Button btnUnlockNextWorld;
     protected override void InitCtrl()
     {
         btnClose = Util.GetChildControl<Button>(gameObject, "BG/btnClose");
+        btnAddCash = Util.GetChildControl<Button>(gameObject, "BG/btnAddCash");
+        btnCompleteItem = Util.GetChildControl<Button>(gameObject, "BG/btnCompleteItem");
+        btnUnlockNextWorld = Util.GetChildControl<Button>(gameObject, "BG/btnUnlockNextWorld");
     }
     protected override void OnPreOpen()
     {
@@ -17,11 +23,17 @@ public class CheatWindow : BaseWindowWrapper<CheatWindow>
     protected override void InitMsg()
     {
         btnClose.onClick.AddListener(OnCloseClick);
+        btnAddCash.onClick.AddListener(AddCash);
+        btnCompleteItem.onClick.AddListener(CompleteItem);
+        btnUnlockNextWorld.onClick.AddListener(UnlockNextWorld);
     }
 
     protected override void ClearMsg()
     {
         btnClose.onClick.RemoveListener(OnCloseClick);
+        btnAddCash.onClick.RemoveListener(AddCash);
+        btnCompleteItem.onClick.RemoveListener(CompleteItem);
+        btnUnlockNextWorld.onClick.RemoveListener(UnlockNextWorld);
     }
 
     private void OnCloseClick()
