@@ -42,6 +42,7 @@ public class GameMain : MonoBehaviour
         cameraTrans.eulerAngles = new Vector3(90, 0, 0);
 
         SingletonMonoBehavior<CashFxCtrl>.Instance.Init();
+        new GameObject("HBMgr").AddComponent<HBMgr>();
         SingletonMonoBehavior<BattleCtrl>.Instance.Init();
         SingletonMonoBehavior<BattleCtrl>.Instance.InitCtrl();
         Singleton<BattleMgr>.Instance.StartBattle();
