@@ -63,8 +63,12 @@ public static class InProcess
         }
     }
 
-    public static void Frames(float seconds)
+    public static void Frames(float seconds, Action each = null)
     {
-        for (int i = 0; i < Math.Round(seconds * 30); i++) PlayerLoop.Step(1f / 30);
+        for (int i = 0; i < Math.Round(seconds * 30); i++)
+        {
+            PlayerLoop.Step(1f / 30);
+            each?.Invoke();
+        }
     }
 }
