@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -58,16 +59,19 @@ public class ProgressTests
     [Fact]
     public void CompletingTheWorldLetsTheNextOneBeUnlockedAndUsed()
     {
-        var game = new GameRun().Play(CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnClose;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;tap UIRootTwoD/WorldWindow/imgBG/Scroll/layout/view(Clone)[1];show UIRootTwoD/WorldWindow;"
-            + CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnClose;show " + Root + "ItemsPanel;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;"
-            + "tap UIRootTwoD/WorldWindow/imgBG/Scroll/layout/view(Clone)[1];show UIRootTwoD/WorldWindow;tap UIRootTwoD/WorldWindow/imgBG/Scroll/layout/view(Clone)[1];wait 1;show " + Root + "ItemsPanel;show " + Root + "CashPanel;wait 20;show");
-        Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, game.Shown("txtState").Take(3));
-        Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, game.Shown("txtState").Skip(3).Take(3));
+        const string view = "UIRootTwoD/WorldWindow/imgBG/Scroll/layout/view(Clone)[1]";
+        var game = new GameRun().Play(CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnClose;show " + Root + "CashPanel;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;tap " + view + ";show UIRootTwoD/WorldWindow;"
+            + CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnCollect;wait 3;show " + Root + "CashPanel;show " + Root + "ItemsPanel;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;"
+            + "tap " + view + ";show UIRootTwoD/WorldWindow;tap " + view + ";wait 1;show " + Root + "ItemsPanel;show " + Root + "CashPanel;wait 20;show");
+        List<string> cash = game.Shown("txtCash"), state = game.Shown("txtState");
+        Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, state.Take(3));
+        Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, state.Skip(3).Take(3));
+        Assert.Equal(30300 + 900, GameRun.Number(cash[1]));
         Assert.Equal(new[] { "2 / 2", "15 / 15" }, new[] { game.Shown("ItemsPanel/txtLv")[0], game.Shown("txtCount")[0] });
-        Assert.Equal(new[] { "Using", "Unlock", "Locked", "Using", "Use", "Complete the last world" }, game.Shown("txtState").Skip(6));
+        Assert.Equal(new[] { "Using", "Unlock", "Locked", "Using", "Use", "Complete the last world" }, state.Skip(6));
         Assert.Equal(new[] { "0 / 2", "0 / 20", "1 / 20" }, new[] { game.Shown("ItemsPanel/txtLv")[1], game.Shown("txtCount")[1], game.Shown("txtCount")[2] });
         Assert.Equal("15,000", game.Shown("Speed/txtCost").Last());
-        Assert.Equal(5000, GameRun.Number(game.Shown("txtCash").Last()) - GameRun.Number(game.Shown("txtCash")[0]));
+        Assert.Equal(5000, GameRun.Number(cash.Last()) - GameRun.Number(cash[2]));
     }
 
     [Fact]
@@ -82,6 +86,10 @@ public class ProgressTests
 
         game.Play("show UIRootTwoD/CashRewardWindow");
         Assert.Empty(game.Shown("txtTitle"));
+
+        File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.StartsWith("QuitTime\t") ? "QuitTime\t" + (long.Parse(l.Substring(9)) - 600) : l));
+        game.Play("tap UIRootTwoD/CashRewardWindow/BG/btnCollect;wait 3;show " + Root + "CashPanel");
+        Assert.Equal("34,000", game.Shown("txtCash")[0]);
     }
 }
 
