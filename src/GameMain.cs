@@ -43,6 +43,7 @@ public class GameMain : MonoBehaviour
 
         SingletonMonoBehavior<CashFxCtrl>.Instance.Init();
         new GameObject("HBMgr").AddComponent<HBMgr>();
+        SingletonMonoBehavior<HBDropCtrl>.Instance.Init();
         SingletonMonoBehavior<BattleCtrl>.Instance.Init();
         SingletonMonoBehavior<BattleCtrl>.Instance.InitCtrl();
         Singleton<BattleMgr>.Instance.StartBattle();

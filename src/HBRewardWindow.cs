@@ -159,6 +159,10 @@ public class HBRewardWindow : BaseWindowWrapper<HBRewardWindow>
         {
             reward = hbConfig.videovalue;
         }
+        else if (hbConfig.type == 3)
+        {
+            reward = hbConfig.value;
+        }
         // The popup's world position is the start point of the fly effect; the other arguments are
         // handed to the SetFlyHBTarget listener as they stand.
         Send.SendMsg(SendType.SetFlyHBTarget, null, reward, fromPos, true, 1, false, 1f);
@@ -237,6 +241,7 @@ public class HBRewardWindow : BaseWindowWrapper<HBRewardWindow>
         // here.
         if (hbConfig != null && !string.IsNullOrEmpty(hbConfig.configId) && hbConfig.type == 0)
         {
+            reward = hbConfig.videovalue;
             Singleton<HBSDKMgr>.Instance.GetHBReward(hbConfig.configId, true, GetResult);
         }
         else
