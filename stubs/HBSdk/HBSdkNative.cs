@@ -1,5 +1,5 @@
 // Stand-in for the red-packet (HB) and ad SDK: its native side and its server, as the game's HBSDKMgr calls them.
-// The server's state (beans, a red-packet config per reward id, withdraw options, withdraw records, the WeChat
+// The server's state (beans, a red-packet config per reward id, withdraw options, withdraw records, the WX
 // binding, announcements, cooldowns, the click reward) is kept in HBSdkServer.json in the folder that PLAYERPREFS_DIR
 // names (else the current folder). Questions are answered at once; requests are answered as UnitySendMessage would:
 // SendMessage("callback", json) on the GameObject named XSSdkCallback, in a later frame. Ads play AdSeconds of
@@ -197,7 +197,7 @@ namespace HBSdk
         {
             if (Server.wxBind)
             {
-                Answer(Time.time, "wxbind", new { code = 1, msg = "已绑定微信" });
+                Answer(Time.time, "wxbind", new { code = 1, msg = "已绑定账号" });
                 return;
             }
             state.wxBind = true;
@@ -213,7 +213,7 @@ namespace HBSdk
         {
             Option o = Server.options.Find(x => x.id == id);
             var (code, refusal) = o == null ? (1, "没有该提现档位")
-                : !state.wxBind ? (2, "请先绑定微信")
+                : !state.wxBind ? (2, "请先绑定账号")
                 : o.type != 2 && o.residue <= 0 ? (3, "该档位次数已用完")
                 : state.beans < o.fjBeans ? (4, "珠宝不足，还差" + (o.fjBeans - state.beans)) : (0, null);
             if (code != 0)
@@ -230,7 +230,7 @@ namespace HBSdk
                 amount = o.balance,
                 status = o.type == 2 ? 6 : 1,
                 msg = o.type == 2 ? "审核中" : "已到账",
-                info = (o.type == 2 ? "不限次提现" : "新人提现") + "到微信零钱",
+                info = (o.type == 2 ? "不限次提现" : "新人提现") + "到零钱",
             });
             AddBeans(-o.fjBeans);
             Answer(Time.time, "withdraw", new { code = 0, msg = "提现" + o.balance + "元成功", refresh = true });
