@@ -63,6 +63,13 @@ public static class InProcess
         }
     }
 
+    /// <summary>A world's items, with the items manager started once.</summary>
+    public static ItemsInfo Items(int worldID)
+    {
+        if (Singleton<ItemsMgr>.Instance.GetInfo(worldID) == null) Singleton<ItemsMgr>.Instance.Init();
+        return Singleton<ItemsMgr>.Instance.GetInfo(worldID);
+    }
+
     public static void Frames(float seconds, Action each = null)
     {
         for (int i = 0; i < Math.Round(seconds * 30); i++)

@@ -25,6 +25,7 @@ public class HarvestTests
     public void AnAntGoesOutOnlyWithAPieceAndBringsItHome()
     {
         InProcess.FreshSave();
+        InProcess.Items(1001).ItemLv = 2;
         var group = new AntGroup(1001);
         group.SetData(new AntData(1001));
         var ant = new AntInfo();

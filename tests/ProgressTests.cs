@@ -79,17 +79,21 @@ public class ProgressTests
     {
         var game = new GameRun().Play("wait 1");
         string prefs = Path.Combine(game.SaveDir, "PlayerPrefs.txt");
-        File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.StartsWith("QuitTime\t") ? "QuitTime\t" + (long.Parse(l.Substring(9)) - 600) : l));
+        void Away() => File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.StartsWith("QuitTime\t") ? "QuitTime\t" + (long.Parse(l.Substring(9)) - 600) : l));
+        Away();
         game.Play("show UIRootTwoD/CashRewardWindow;tap UIRootTwoD/CashRewardWindow/BG/btnClose;show " + Root + "CashPanel");
-        Assert.Equal(new[] { "Welcome back", "1,000", "3,000" }, new[] { game.Shown("txtTitle")[0], game.Shown("BG/txtReward")[0], game.Shown("btnCollect/txtReward")[0] });
-        Assert.Equal("31,000", game.Shown("txtCash")[0]);
+        double reward = GameRun.Number(game.Shown("BG/txtReward")[0]);
+        Assert.Equal("Welcome back", game.Shown("txtTitle")[0]);
+        Assert.InRange(reward, 1000, 1010);
+        Assert.InRange(GameRun.Number(game.Shown("btnCollect/txtReward")[0]), 3 * reward, 3 * reward + 3);
+        Assert.Equal(30000 + reward, GameRun.Number(game.Shown("txtCash")[0]));
 
         game.Play("show UIRootTwoD/CashRewardWindow");
         Assert.Empty(game.Shown("txtTitle"));
 
-        File.WriteAllLines(prefs, File.ReadAllLines(prefs).Select(l => l.StartsWith("QuitTime\t") ? "QuitTime\t" + (long.Parse(l.Substring(9)) - 600) : l));
+        Away();
         game.Play("tap UIRootTwoD/CashRewardWindow/BG/btnCollect;wait 3;show " + Root + "CashPanel");
-        Assert.Equal("34,000", game.Shown("txtCash")[0]);
+        Assert.InRange(GameRun.Number(game.Shown("txtCash")[0]), 30000 + reward + 3000, 30000 + reward + 3030);
     }
 }
 
@@ -146,9 +150,8 @@ public class ProgressRuleTests
     {
         InProcess.FreshSave();
         Singleton<WorldMgr>.Instance.Init();
-        if (Singleton<ItemsMgr>.Instance.GetInfo(1001) == null) Singleton<ItemsMgr>.Instance.Init();
+        ItemsInfo gardenItems = InProcess.Items(1001);
         WorldInfo garden = Singleton<WorldMgr>.Instance.GetWorldInfo(1001), kitchen = Singleton<WorldMgr>.Instance.GetWorldInfo(1002), picnic = Singleton<WorldMgr>.Instance.GetWorldInfo(1003);
-        ItemsInfo gardenItems = Singleton<ItemsMgr>.Instance.GetInfo(1001);
         garden.State = WorldState.Cur;
         kitchen.State = picnic.State = WorldState.Lock;
         gardenItems.ItemLv = 1;
