@@ -45,9 +45,12 @@ static class Program
                     Find("UIRootTwoD/MainWindow/etCtrl").GetComponent<EventTrigger>().OnPointerUp(new PointerEventData { position = point });
                     break;
                 case "event":
+                    int json = rest.IndexOf(" {");
+                    string arg = json < 0 ? null : rest.Substring(json + 1);
+                    if (json >= 0) rest = rest.Substring(0, json);
                     int space = rest.LastIndexOf(' ');
                     GameObject target = Find(rest.Substring(0, space));
-                    if (target != null) target.SendMessage(rest.Substring(space + 1));
+                    if (target != null) target.SendMessage(rest.Substring(space + 1), arg);
                     break;
                 default: Console.Error.WriteLine("unknown command: " + line); break;
             }
