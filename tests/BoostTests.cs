@@ -144,6 +144,33 @@ public class BoostRuleTests
     }
 
     [Fact]
+    public void SuperAntsWorkTheirTimeAndGoHome()
+    {
+        InProcess.FreshSave();
+        Singleton<WorldMgr>.Instance.Init();
+        int world = Singleton<WorldMgr>.Instance.curWorldID;
+        ItemsInfo items = InProcess.Items(world);
+        if (Singleton<AntMgr>.Instance.GetAntGroup(world) == null) Singleton<AntMgr>.Instance.Init();
+        items.ItemLv = items.CurItemsCount = 0;
+        items.ResetHand();
+        var last = new Dictionary<int, object[]>();
+        BroadcastCallBack onMsg = objs => last[(int)objs[1]] = objs;
+        Send.RegisterMsg(SendType.SuperAntMsg, onMsg);
+        Singleton<SuperAntMgr>.Instance.Init();
+        Singleton<SuperAntMgr>.Instance.curUseType = AntType.Flash;
+        Send.SendMsg(SendType.UseSuperAnt);
+
+        InProcess.Frames(30, Singleton<SuperAntMgr>.Instance.Update);
+        Assert.Equal(3, last.Count);
+        Assert.All(last.Values, objs => Assert.Equal(new object[] { AntType.Flash, true }, new[] { objs[0], objs[7] }));
+        InProcess.Frames(45, Singleton<SuperAntMgr>.Instance.Update);
+        last.Clear();
+        InProcess.Frames(5, Singleton<SuperAntMgr>.Instance.Update);
+        Send.UnregisterMsg(SendType.SuperAntMsg, onMsg);
+        Assert.Empty(last);
+    }
+
+    [Fact]
     public void SuperAntWindowStaysShutForNoneAndSquad()
     {
         InProcess.FreshSave();
