@@ -12,12 +12,8 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            if (original is GameObject go) return GameObject.Clone(go, parent) as T;
-            if (original is Component c) return GameObject.Clone(c.gameObject, parent).GetComponent(c.GetType()) as T;
-            throw new NotSupportedException("Instantiate of " + original?.GetType());
+            return GameObject.Clone(original as GameObject, parent) as T;
         }
-
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null);
 
         public static void Destroy(Object obj)
         {

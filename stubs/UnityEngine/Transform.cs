@@ -66,8 +66,6 @@ namespace UnityEngine
 
         public Vector3 right => Rotate(Vector3.right);
 
-        public int childCount => children.Count;
-
         public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
