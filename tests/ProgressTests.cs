@@ -202,7 +202,7 @@ public class ProgressRuleTests
         InProcess.FreshSave();
         var window = BaseWindowWrapper<CashRewardWindow>.Instance;
         window.callback = null;
-        window.rewardType = RewardWinType.Offline;
+        window.rewardType = RewardWinType.ItemsComplete;
         window.reward = 100;
         Singleton<CurrencyMgr>.Instance.Gold = 0;
         window.Collect(1);
