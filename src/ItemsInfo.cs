@@ -147,7 +147,6 @@ public class ItemsInfo
         if (nextInfo != null && nextInfo.State == WorldState.Lock)
         {
             nextInfo.Unlock();
-            Singleton<WorldMgr>.Instance.RefreshCurWorld();
         }
     }
 }

@@ -57,7 +57,6 @@ public class WorldView
                 if (info.CanUnlock())
                 {
                     info.Unlock();
-                    Singleton<WorldMgr>.Instance.RefreshCurWorld();
                     BaseWindowWrapper<WorldWindow>.Instance.RefreshUI();
                 }
                 break;
