@@ -43,8 +43,8 @@ namespace UnityEngine
         {
             hitInfo = default;
             float best = maxDistance;
-            foreach (var mb in GameObject.Roots)
-                foreach (var box in mb.GetComponentsInChildren<BoxCollider>())
+            foreach (var root in GameObject.Roots)
+                foreach (var box in root.GetComponentsInChildren<BoxCollider>())
                 {
                     if (!box.enabled || !box.gameObject.activeInHierarchy || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
                     Vector3 c = box.transform.position + box.center, h = box.size / 2;
