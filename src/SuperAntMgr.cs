@@ -22,17 +22,20 @@ public class SuperAntMgr : Singleton<SuperAntMgr>
     {
         Send.RegisterMsg(SendType.UseSuperAnt, UseSuperAnt);
         Send.RegisterMsg(SendType.WorldChange, WorldChange);
+        Send.RegisterMsg(SendType.ItemsComplete, ItemsComplete);
     }
 
     public void Clear()
     {
         Send.UnregisterMsg(SendType.UseSuperAnt, UseSuperAnt);
         Send.UnregisterMsg(SendType.WorldChange, WorldChange);
+        Send.UnregisterMsg(SendType.ItemsComplete, ItemsComplete);
     }
 
     private void UseSuperAnt(object[] objs)
     {
         AntGroup group = Singleton<AntMgr>.Instance.GetAntGroup(Singleton<WorldMgr>.Instance.curWorldID);
+        antIndex = 0;
         for (int i = 0; i < GetCount(curUseType); i++)
         {
             SuperAntInfo ant = new SuperAntInfo();
@@ -48,6 +51,18 @@ public class SuperAntMgr : Singleton<SuperAntMgr>
     private void WorldChange(object[] objs)
     {
         antList.Clear();
+    }
+
+    // 物品完成后，工作中的超级蚂蚁和普通蚂蚁一样去找下一个物品的碎片
+    private void ItemsComplete(object[] objs)
+    {
+        foreach (SuperAntInfo ant in antList)
+        {
+            if (ant.inUse)
+            {
+                ant.SeekItems();
+            }
+        }
     }
 
     public void Update()

@@ -14,7 +14,8 @@ public class SuperAntProxy : AntProxy
 
     public override void ChangeState(AntState preState, AntState _state, int _pieceID)
     {
-        if (preState != _state)
+        // 时间到时已在洞里空闲的蚂蚁，状态不变也要回收
+        if (preState != _state || (!inUse && _state == AntState.Idle && _pieceID < 0))
         {
             state = _state;
             animAnt?.SetBool("InHole",state == AntState.Idle || state == AntState.IntoHole);

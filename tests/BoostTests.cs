@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class BoostTests
@@ -144,30 +145,38 @@ public class BoostRuleTests
     }
 
     [Fact]
-    public void SuperAntsWorkTheirTimeAndGoHome()
+    public void SuperAntsWorkTheirTimeThroughTheNextItemAndLeaveNoObject()
     {
         InProcess.FreshSave();
         Singleton<WorldMgr>.Instance.Init();
         int world = Singleton<WorldMgr>.Instance.curWorldID;
         ItemsInfo items = InProcess.Items(world);
         if (Singleton<AntMgr>.Instance.GetAntGroup(world) == null) Singleton<AntMgr>.Instance.Init();
-        items.ItemLv = items.CurItemsCount = 0;
+        items.ItemLv = 0;
+        items.CurItemsCount = 9;
         items.ResetHand();
         var last = new Dictionary<int, object[]>();
         BroadcastCallBack onMsg = objs => last[(int)objs[1]] = objs;
         Send.RegisterMsg(SendType.SuperAntMsg, onMsg);
         Singleton<SuperAntMgr>.Instance.Init();
+        SingletonMonoBehavior<SuperAntCtrl>.Instance.Init();
         Singleton<SuperAntMgr>.Instance.curUseType = AntType.Flash;
         Send.SendMsg(SendType.UseSuperAnt);
 
-        InProcess.Frames(30, Singleton<SuperAntMgr>.Instance.Update);
+        InProcess.Frames(20, Singleton<SuperAntMgr>.Instance.Update);
         Assert.Equal(3, last.Count);
         Assert.All(last.Values, objs => Assert.Equal(new object[] { AntType.Flash, true }, new[] { objs[0], objs[7] }));
-        InProcess.Frames(45, Singleton<SuperAntMgr>.Instance.Update);
+        Util.GetChildControl<Button>(BaseWindowWrapper<CashRewardWindow>.Instance.gameObject, "BG/btnClose").onClick.Invoke();
+        InProcess.Frames(20, Singleton<SuperAntMgr>.Instance.Update);
+        Assert.True(items.ItemLv == 1 && items.CurItemsCount > 0, items.CurItemsCount.ToString());
+        items.CheatComplete();
+        InProcess.Frames(25, Singleton<SuperAntMgr>.Instance.Update);
         last.Clear();
         InProcess.Frames(5, Singleton<SuperAntMgr>.Instance.Update);
         Send.UnregisterMsg(SendType.SuperAntMsg, onMsg);
         Assert.Empty(last);
+        Assert.DoesNotContain(SingletonMonoBehavior<SuperAntCtrl>.Instance.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
+        BaseWindowWrapper<CashRewardWindow>.Instance.DoClose();
     }
 
     [Fact]
