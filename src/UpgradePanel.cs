@@ -33,12 +33,14 @@ public class UpgradePanel : MonoBehaviour
     {
         Send.RegisterMsg(SendType.GoldChange, GoldChange);
         Send.RegisterMsg(SendType.UpgradeChange, UpgradeChange);
+        Send.RegisterMsg(SendType.WorldChange, WorldChange);
     }
 
     public void ClearMsg()
     {
         Send.UnregisterMsg(SendType.GoldChange, GoldChange);
         Send.UnregisterMsg(SendType.UpgradeChange, UpgradeChange);
+        Send.UnregisterMsg(SendType.WorldChange, WorldChange);
     }
 
 
@@ -48,6 +50,11 @@ public class UpgradePanel : MonoBehaviour
     }
 
     private void UpgradeChange(object[] objs)
+    {
+        RefreshData();
+    }
+
+    private void WorldChange(object[] objs)
     {
         RefreshData();
     }

@@ -62,16 +62,18 @@ public class ProgressTests
         const string view = "UIRootTwoD/WorldWindow/imgBG/Scroll/layout/view(Clone)[1]";
         var game = new GameRun().Play(CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnClose;show " + Root + "CashPanel;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;tap " + view + ";show UIRootTwoD/WorldWindow;"
             + CompleteItem + ";tap UIRootTwoD/CashRewardWindow/BG/btnCollect;wait 3;show " + Root + "CashPanel;show " + Root + "ItemsPanel;tap " + Root + "btnWorld;show UIRootTwoD/WorldWindow;"
-            + "tap " + view + ";show UIRootTwoD/WorldWindow;tap " + view + ";wait 1;show " + Root + "ItemsPanel;show " + Root + "CashPanel;wait 20;show");
+            + "tap " + view + ";show UIRootTwoD/WorldWindow;tap " + view + ";show " + Buttons + ";tap " + Buttons + "/Workers;wait 1;show " + Root + "ItemsPanel;show " + Root + "CashPanel;wait 20;show");
         List<string> cash = game.Shown("txtCash"), state = game.Shown("txtState");
         Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, state.Take(3));
         Assert.Equal(new[] { "Using", "Complete the last world", "Locked" }, state.Skip(3).Take(3));
         Assert.Equal(30300 + 900, GameRun.Number(cash[1]));
         Assert.Equal(new[] { "2 / 2", "15 / 15" }, new[] { game.Shown("ItemsPanel/txtLv")[0], game.Shown("txtCount")[0] });
         Assert.Equal(new[] { "Using", "Unlock", "Locked", "Using", "Use", "Complete the last world" }, state.Skip(6));
-        Assert.Equal(new[] { "0 / 2", "0 / 20", "1 / 20" }, new[] { game.Shown("ItemsPanel/txtLv")[1], game.Shown("txtCount")[1], game.Shown("txtCount")[2] });
-        Assert.Equal("15,000", game.Shown("Speed/txtCost").Last());
-        Assert.Equal(5000, GameRun.Number(cash.Last()) - GameRun.Number(cash[2]));
+        Assert.Equal(new[] { "0 / 2", "0 / 20", "2 / 20" }, new[] { game.Shown("ItemsPanel/txtLv")[1], game.Shown("txtCount")[1], game.Shown("txtCount")[2] });
+        Assert.Equal(new[] { "15,000", "7,500", "450,000", "2" }, new[] { game.Shown("Speed/txtCost")[0], game.Shown("Workers/txtCost")[0], game.Shown("Strength/txtCost")[0], game.Shown("txtAnt").Last() });
+        string save = File.ReadAllText(Path.Combine(game.SaveDir, "PlayerPrefs.txt"));
+        Assert.True(save.Contains("1002_Workers_Lv\t2") && !save.Contains("1001_Workers_Lv"), save);
+        Assert.Equal(10000, GameRun.Number(cash.Last()) - GameRun.Number(cash[2]));
     }
 
     [Fact]
