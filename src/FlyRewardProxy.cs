@@ -2,7 +2,7 @@
  * Runs a reward bubble: a ShowFly message shows it, Reset flies it in from spawnPos, and RepeMove
  * then keeps it wandering between three fixed points, swapping sides and rescheduling itself by
  * coroutine. After REWARD_DISAPPEAR_TIME, Update flies it off screen and sends HideFly. Tapping
- * freezes it during a rewarded ad, and a successful ad hides it.
+ * freezes it during a rewarded ad, and a successful ad hides it and sends HideFly too.
  */
 using DG.Tweening;
 using System.Collections.Generic;
@@ -217,6 +217,7 @@ public class FlyRewardProxy : MonoBehaviour
         {
             StopAnim();
             bg.gameObject.SetActive(false);
+            Send.SendMsg(SendType.HideFly);
         }
     }
 

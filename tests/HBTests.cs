@@ -154,6 +154,23 @@ public class HBTests
     }
 
     [Fact]
+    public void AClaimedBubbleHidesAndSendsHideFlyWhichTimesTheNextOne()
+    {
+        Fresh();
+        var bubble = new GameObject("FlyRewardProxy").AddComponent<FlyRewardProxy>();
+        int hidden = 0;
+        BroadcastCallBack onHide = objs => hidden++;
+        Send.RegisterMsg(SendType.HideFly, onHide);
+        Send.SendMsg(SendType.ShowFly);
+        Tap(Child(bubble, "bg"));
+        Tap(Child(BaseWindowWrapper<HBRewardWindow>.Instance, "imgBG/btnCollect"));
+        InProcess.Frames(0.1f);
+        Send.UnregisterMsg(SendType.HideFly, onHide);
+        Assert.Equal((false, 1), (Shown(bubble, "bg"), hidden));
+        UnityEngine.Object.Destroy(bubble.gameObject);
+    }
+
+    [Fact]
     public void TheRedeemWindowPicksTheFirstOptionLeftAndAsksForTheEarlierNewerOnesFirst()
     {
         Fresh();
