@@ -64,6 +64,7 @@ public class FlyRewardProxy : MonoBehaviour
     public void Show()
     {
         bg.gameObject.SetActive(true);
+        StopAnim();
         Reset();
         // Removing first keeps repeated ShowFly messages from stacking duplicate click handlers.
         btnReward.onClick.RemoveListener(OnBtnRewardClick);
@@ -208,11 +209,11 @@ public class FlyRewardProxy : MonoBehaviour
     }
     void CallBack(bool _ret)
     {
-        moveTW?.Play();
-        repeTW?.Play();
-        // RepeMove starts a fresh path and coroutine; on success StopAnim then kills them and
-        // hides the bubble.
-        RepeMove();
+        KillAnim();
+        // The frozen path gives way to a fresh one from where the bubble is: RepeMove's path and
+        // coroutine, or the way out for a bubble past its time; on success StopAnim then kills
+        // them and hides the bubble.
+        if (isRecycle) RecycleMove(); else RepeMove();
         if (_ret)
         {
             StopAnim();

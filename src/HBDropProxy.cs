@@ -94,6 +94,7 @@ public class HBDropProxy : MonoBehaviour
     void RotZ(float x)
     {
         float angleZ = x > 0 ? -rotZ : rotZ;
+        rotZT?.Kill();
         rotZT = transform
             .DOLocalRotate(new Vector3(0, 0, angleZ), offsetTime)
             .SetEase(Ease.InOutSine)

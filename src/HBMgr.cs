@@ -90,7 +90,8 @@ public class HBMgr : SingletonMonoBehavior<HBMgr>
     /// <param name="force"></param>
     public void ShowHBInterAD(int rewardID, bool force = false, System.Action<bool> _action = null)
     {
-        if (!hbADReady && !force)
+        // 不强制的插屏红包不顶掉已打开的红包弹窗
+        if ((!hbADReady || BaseWindowWrapper<HBRewardWindow>.Instance.gameObject.activeSelf) && !force)
         {
             return;
         }

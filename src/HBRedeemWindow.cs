@@ -458,7 +458,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
         }
         for (int i = index - 1; i >= 0; i--)
         {
-            if (quickBtnList[i].config.residue <= 0) break;
+            if (quickBtnList[i].config == null || quickBtnList[i].config.residue <= 0) break;
             preBtn = quickBtnList[i];
         }
         return preBtn == null;
@@ -486,7 +486,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
             case HBRedeemType.NotLimit:
                 for (int i = 0; i < moneyBtnList.Count; i++)
                 {
-                    if (CheckCanUse(moneyBtnList[i], out preBtn))
+                    if (moneyBtnList[i].config != null && CheckCanUse(moneyBtnList[i], out preBtn))
                     {
                         SelectBtn(moneyBtnList[i]);
                         return;

@@ -83,6 +83,14 @@ public class HBTests
         Assert.Equal(new[] { "is not shown", "takes no tap", "is not shown" }, taps);
     }
 
+    [Fact]
+    public void ATouchWhileTheDropsPopupIsOpenLeavesItToTakeTheDropAway()
+    {
+        var game = new GameRun().Play($"wait 35;tap {M}HBDropPos/pos0/HB/HBDrop;touch 500 500;show {W}txtCoin;wait 1.1;tap {W}btnAD;wait 2.5;tap {M}HBDropPos/pos0/HB/HBDrop");
+        Assert.Equal("300", game.Shown("imgBG/txtCoin").Single());
+        Assert.Contains("tap: " + M + "HBDropPos/pos0/HB/HBDrop is not shown", game.Err);
+    }
+
     static HBConfig Config(int type) => new HBConfig { configId = "hb4", value = 400, videovalue = 2000, sourceId = 4, type = type, doublevalue = 5 };
     static Transform Child(Component window, string path) => Util.GetChildControl<Transform>(window.gameObject, path);
     static string Text(Component window, string path) => Util.GetChildControl<Text>(window.gameObject, path).text;
@@ -162,12 +170,35 @@ public class HBTests
         BroadcastCallBack onHide = objs => hidden++;
         Send.RegisterMsg(SendType.HideFly, onHide);
         Send.SendMsg(SendType.ShowFly);
+        InProcess.Frames(2.5f);
+        // 游荡中再来一次 ShowFly，再在它飞走的路上点它
+        Send.SendMsg(SendType.ShowFly);
+        InProcess.Frames(60.5f);
         Tap(Child(bubble, "bg"));
         Tap(Child(BaseWindowWrapper<HBRewardWindow>.Instance, "imgBG/btnCollect"));
         InProcess.Frames(0.1f);
-        Send.UnregisterMsg(SendType.HideFly, onHide);
         Assert.Equal((false, 1), (Shown(bubble, "bg"), hidden));
+        Vector3 pos = Child(bubble, "bg").position;
+        InProcess.Frames(10);
+        Send.UnregisterMsg(SendType.HideFly, onHide);
+        Assert.Equal((pos, 1), (Child(bubble, "bg").position, hidden));
         UnityEngine.Object.Destroy(bubble.gameObject);
+    }
+
+    [Fact]
+    public void ATakenDropStopsSwaying()
+    {
+        Fresh();
+        var drop = new GameObject("HBDrop").AddComponent<HBDropProxy>();
+        drop.Init(Config(2));
+        drop.SetPos();
+        drop.Drop();
+        InProcess.Frames(5);
+        drop.Recliam();
+        Vector3 angles = drop.transform.localEulerAngles;
+        InProcess.Frames(3);
+        Assert.Equal(angles, drop.transform.localEulerAngles);
+        UnityEngine.Object.Destroy(drop.gameObject);
     }
 
     [Fact]
@@ -193,6 +224,13 @@ public class HBTests
         Tap(Option("Money", 1));
         Assert.Equal(new[] { false, true }, new[] { Picked("Money", 0), Picked("Money", 1) });
         Assert.False(Shown(window, "imgBG/btnRedeem/layout/FB"));
+        window.OnCloseClick();
+
+        // 服务器的档位变少：空出的按钮不再被选中
+        HBSdkNative.Server.options.RemoveAll(o => o.id != 1);
+        Singleton<WindowMgr>.Instance.OpenWindow<HBRedeemWindow>();
+        Tap(Child(window, "imgBG/Scroll/layout/TypeBtn/layout/btnNewer"));
+        Assert.DoesNotContain(new[] { 0, 1, 2 }, i => Picked("Quick", i));
         window.OnCloseClick();
     }
 
