@@ -49,6 +49,11 @@ public class DoubleRewardProxy : MonoBehaviour
         panel.transform.localPosition = hidePos;
     }
 
+    private void OnDestroy()
+    {
+        ClearMsg();
+    }
+
     public virtual void InitMsg()
     {
         button.onClick.AddListener(OnClick);
@@ -97,7 +102,7 @@ public class DoubleRewardProxy : MonoBehaviour
         bool isShow = (bool) objs[1];
         float percent = (float) objs[2];
 
-        if (typeList.Contains(type))
+        if (typeList.Contains(type) && (type == curType || !panel.gameObject.activeSelf))
         {
             curType = type;
             if (tweener == null)

@@ -36,6 +36,7 @@ public class SuperAntPanel : DoubleRewardProxy
     void ShowSuperAntPanel(object[] _objs)
     {
         pause = false;
+        curTime = 0;
         RefreshType();
         Show();
     }

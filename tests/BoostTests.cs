@@ -180,6 +180,45 @@ public class BoostRuleTests
     }
 
     [Fact]
+    public void TheOfferPanelKeepsToTheTypeItShowsAndHearsNothingOnceDestroyed()
+    {
+        InProcess.FreshSave();
+        Singleton<HBSDKMgr>.Instance.Init();
+        Singleton<DoubleRewardMgr>.Instance.Init();
+        var proxy = new GameObject("DoubleRewardProxy").AddComponent<DoubleRewardProxy>();
+        proxy.typeList = new List<DoubleRewardType> { DoubleRewardType.Cash, DoubleRewardType.Speed };
+        Send.SendMsg(SendType.ShowDoubleReward, DoubleRewardType.Cash, true, 0f);
+        InProcess.Frames(0.5f);
+        Send.SendMsg(SendType.ShowDoubleReward, DoubleRewardType.Speed, true, 0.5f);
+        proxy.OnClick();
+        InProcess.Frames(HBSdk.HBSdkNative.AdSeconds + 0.1f);
+        Assert.Equal(new[] { true, false }, new[] { DoubleRewardType.Cash, DoubleRewardType.Speed }.Select(t => Singleton<DoubleRewardMgr>.Instance.GetInfo(t).isRunning));
+
+        UnityEngine.Object.Destroy(proxy.gameObject);
+        Send.SendMsg(SendType.ShowDoubleReward, DoubleRewardType.Cash, false, 1f);
+        InProcess.Frames(0.5f);
+        Assert.True(proxy.panel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheSuperAntPanelShownAgainHasItsWholeTime()
+    {
+        InProcess.FreshSave();
+        var panel = new GameObject("SuperAntPanel").AddComponent<SuperAntPanel>();
+        Singleton<SuperAntMgr>.Instance.curUseType = AntType.Flash;
+        Send.SendMsg(SendType.ShowSuperAntPanel);
+        InProcess.Frames(10);
+        panel.OnClick();
+        BaseWindowWrapper<SuperAntWindow>.Instance.callback(true);
+        Singleton<WindowMgr>.Instance.CloseWindow<SuperAntWindow>();
+        InProcess.Frames(1);
+        Send.SendMsg(SendType.ShowSuperAntPanel);
+        InProcess.Frames(25);
+        Assert.True(panel.panel.gameObject.activeSelf);
+        UnityEngine.Object.Destroy(panel.gameObject);
+    }
+
+    [Fact]
     public void SuperAntWindowStaysShutForNoneAndSquad()
     {
         InProcess.FreshSave();
