@@ -21,8 +21,7 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
     private Dictionary<string, ArrayList> poolDic = new Dictionary<string, ArrayList>();
 
     /// <summary>
-    /// Prefabs are keyed by name alone, so two paths with the same prefab name share the first
-    /// prefab loaded.
+    /// Loaded prefabs, keyed by path and name like the pool.
     /// </summary>
     private Dictionary<string, GameObject> prefabDic = new Dictionary<string, GameObject>();
 
@@ -36,7 +35,7 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
     {
         // Path "UI" with name "Coin" gives "UI/Coin", and an empty path gives just "Coin".
         string hashKey = (string.IsNullOrEmpty(path) ? "" : path + "/") + prefabName;
-        string hashPrefabKey = prefabName.ToString();
+        string hashPrefabKey = hashKey;
         GameObject go;
         // 对象池存在该物体，并且数量大于0
         if (poolDic.ContainsKey(hashKey) && poolDic[hashKey].Count > 0)
@@ -143,6 +142,10 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
         else
         {
             thisT = Load_Asset<T>(path, prefabName);
+            if (thisT == null)
+            {
+                return thisT;
+            }
             // A freshly loaded asset is also stored under its key, so the next call finds it and,
             // without reUse, takes it out of the list.
             if (poolDic.ContainsKey(hashKey))

@@ -27,6 +27,12 @@ public class FrameworkTests
     }
 
     [Fact]
+    public void APoolAssetThatIsNotThereComesBackNull()
+    {
+        Assert.Null(SingletonMonoBehavior<ObjPool>.Instance.GetObj<UnityEngine.TextAsset>("Nowhere", "Missing"));
+    }
+
+    [Fact]
     public void LocalSaveKeepsValuesOverARestartOfTheSave()
     {
         InProcess.FreshSave();
