@@ -27,7 +27,7 @@ public class SquadAntProxy : AntProxy
                     go.transform.forward = finalPos - startPos;
                     break;
                 case AntState.Loading:
-                    SetLine(SingletonMonoBehavior<AntCtrl>.Instance.spawnPos, finalPos);
+                    SetLine(SingletonMonoBehavior<SquadAntCtrl>.Instance.spawnPos, finalPos);
                     break;
                 case AntState.SeekItems:
                     GetPiece();

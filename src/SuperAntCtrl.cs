@@ -117,7 +117,7 @@ public class SuperAntCtrl : SingletonMonoBehavior<SuperAntCtrl>
         }
         else
         {
-            return SingletonMonoBehavior<AntCtrl>.Instance.spawnPos;
+            return spawnPos;
         }
     }
 

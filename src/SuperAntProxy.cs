@@ -35,7 +35,7 @@ public class SuperAntProxy : AntProxy
                     go.transform.forward = finalPos - startPos;
                     break;
                 case AntState.Loading:
-                    SetLine(SingletonMonoBehavior<AntCtrl>.Instance.spawnPos, finalPos);
+                    SetLine(SingletonMonoBehavior<SuperAntCtrl>.Instance.spawnPos, finalPos);
                     break;
                 case AntState.SeekItems:
                     GetPiece();
