@@ -241,7 +241,7 @@ public class AntGroup
         return total;
     }
 
-    public double GetSecondIncom()
+    public double GetSecondIncome()
     {
         float time = GetTotalTime();
         return perIncome * antData.Strength * antData.AntCount / (time * 2);

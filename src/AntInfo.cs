@@ -133,7 +133,7 @@ public class AntInfo
 
             case AntState.IntoHole:
                 newAdd = false;
-                AddItmes();
+                AddItems();
                 SeekItems();
                 curTime = -index * offsetTime;
                 m_state = AntState.Idle;
@@ -154,7 +154,7 @@ public class AntInfo
         }
     }
 
-    public void AddItmes()
+    public void AddItems()
     {
         if (itemsPieceList.Count >= 0)
         {

@@ -56,9 +56,9 @@ public class CameraCtrl : SingletonMonoBehavior<CameraCtrl>
         // only fixes the ray's direction.
         pointPos.z = 10;// 矫正z轴坐标
         pointPos = m_camera.ScreenToWorldPoint(pointPos);
-        Vector3 camrea = m_camera.transform.position;
+        Vector3 cameraPos = m_camera.transform.position;
 
-        Ray ray = new Ray(camrea, pointPos - camrea);
+        Ray ray = new Ray(cameraPos, pointPos - cameraPos);
         RaycastHit hit;
 
         // Only colliders on the Ray layer within 500 units count, and only the nearest hit's tag

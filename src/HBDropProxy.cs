@@ -34,13 +34,13 @@ public class HBDropProxy : MonoBehaviour
     Tweener moveXT;
     Tweener rotZT;
     public bool isReady;
-    public HBConfig hBConfig;
+    public HBConfig hbConfig;
 
     Button btnClick;
 
     public void Init(HBConfig _config)
     {
-        hBConfig = _config;
+        hbConfig = _config;
         isReady = false;
 
         fx = Util.GetChildControl<Transform>(gameObject, "fx");
@@ -133,7 +133,7 @@ public class HBDropProxy : MonoBehaviour
     // 点击事件
     void OnClick()
     {
-        SingletonMonoBehavior<HBMgr>.Instance.ShowWindow(hBConfig, GetHB);
+        SingletonMonoBehavior<HBMgr>.Instance.ShowWindow(hbConfig, GetHB);
     }
 
     /// <summary>
@@ -145,16 +145,16 @@ public class HBDropProxy : MonoBehaviour
         if (success)
         {
             Send.SendMsg(SendType.RemoveHBDrop, this);
-            Recliam();
+            Reclaim();
         }
     }
 
     /// <summary>
     /// 回收
     /// </summary>
-    public void Recliam()
+    public void Reclaim()
     {
-        hBConfig = null;
+        hbConfig = null;
         StopAnim();
         gameObject.SetActive(false);
     }

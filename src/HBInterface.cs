@@ -66,7 +66,7 @@ public class XSSdkCallback : MonoBehaviour
                         Singleton<HBSDKMgr>.Instance.WXBindCallBack(jsonDataString);
                         break;
                     case "toast":
-                        Singleton<HBSDKMgr>.Instance.Totast(jsonDataString);
+                        Singleton<HBSDKMgr>.Instance.Toast(jsonDataString);
                         break;
                     case "withdraw_redot":
                         SingletonMonoBehavior<HBMgr>.Instance.RefreshDotTip();

@@ -12,25 +12,25 @@ public class HBMgr : SingletonMonoBehavior<HBMgr>
     //使用接口时，需设置状态（true 已领取红包，false 未领取）
     public bool HBRedeemClick
     {
-        get => m_hbReddemClick;
+        get => m_hbRedeemClick;
         set
         {
-            m_hbReddemClick = value;
+            m_hbRedeemClick = value;
             LocalSave.SetBool(HBREDEEM_CLICK_TUTORIAL, value);
         }
     }
-    bool m_hbReddemClick;
+    bool m_hbRedeemClick;
 
     public bool HBRedeem
     {
-        get => m_hbReddem;
+        get => m_hbRedeem;
         set
         {
-            m_hbReddem = value;
+            m_hbRedeem = value;
             LocalSave.SetBool(HBREDEEM_TUTORIAL, value);
         }
     }
-    bool m_hbReddem;
+    bool m_hbRedeem;
 
     //修改红包提现红点显示（ture：显示袋子上的红点， false：不显示袋子上的红点）
     //可用于显示提现界面的红点
@@ -47,8 +47,8 @@ public class HBMgr : SingletonMonoBehavior<HBMgr>
 
     public void Init()
     {
-        m_hbReddemClick = LocalSave.GetBool(HBREDEEM_CLICK_TUTORIAL, false);
-        m_hbReddem = LocalSave.GetBool(HBREDEEM_TUTORIAL, false);
+        m_hbRedeemClick = LocalSave.GetBool(HBREDEEM_CLICK_TUTORIAL, false);
+        m_hbRedeem = LocalSave.GetBool(HBREDEEM_TUTORIAL, false);
         ShowHBDailyBtn = Singleton<HBSDKMgr>.Instance.IsBonusShow();
         RefreshDotTip();
     }

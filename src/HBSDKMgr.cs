@@ -175,7 +175,7 @@ public class HBSDKMgr : Singleton<HBSDKMgr>
         Send.SendMsg(SendType.WXBindMsg, JsonConvert.DeserializeObject<WXBindInfo>(json));
     }
 
-    public void Totast(string json)
+    public void Toast(string json)
     {
         BaseWindowWrapper<MsgTipWindow>.Instance.ShowTip(JsonConvert.DeserializeObject<ToastMsg>(json).msg);
     }

@@ -86,8 +86,8 @@ public class ItemsCtrl : SingletonMonoBehavior<ItemsCtrl>
     public Vector3 GetPiecePos(Transform piece)
     {
         Vector3 pos = piece.position;
-        Vector3 posOffsvet = itemsPos - curItems.transform.position;
-        pos += posOffsvet;
+        Vector3 posOffset = itemsPos - curItems.transform.position;
+        pos += posOffset;
         return pos;
     }
 

@@ -94,7 +94,7 @@ public class ItemsPanel : MonoBehaviour
             var arr = curIconStr.Split('+');
             if (arr.Length > 1)
             {
-                var sprite = LocalAssetMgr.Instance.Load_UISpriteArry("UI", arr[0], arr[1]);
+                var sprite = LocalAssetMgr.Instance.Load_UISpriteArray("UI", arr[0], arr[1]);
                 if (sprite != null)
                 {
                     imgIcon.sprite = sprite;

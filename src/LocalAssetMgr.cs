@@ -8,7 +8,7 @@ public class LocalAssetMgr : Singleton<LocalAssetMgr>
         return Resources.Load<GameObject>(path);
     }
 
-    public Sprite Load_UISpriteArry(string folder, string sheet, string spriteName)
+    public Sprite Load_UISpriteArray(string folder, string sheet, string spriteName)
     {
         return Resources.Load<Sprite>(folder + "/" + sheet + "/" + spriteName);
     }

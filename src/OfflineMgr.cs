@@ -37,6 +37,6 @@ public class OfflineMgr : Singleton<OfflineMgr>
             worldID = Singleton<WorldMgr>.Instance.curWorldID;
         }
         AntGroup group = Singleton<AntMgr>.Instance.GetAntGroup(worldID);
-        return group != null ? group.GetSecondIncom() * off : 0;
+        return group != null ? group.GetSecondIncome() * off : 0;
     }
 }

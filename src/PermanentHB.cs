@@ -90,7 +90,7 @@ public class PermanentHB : SingletonMonoBehavior<PermanentHB>
             button.gameObject.SetActive(true);
             button.transform.DOLocalMoveX(btnPos.x, 0.5f);
             btnShow = true;
-            Send.SendMsg(SendType.PermanetHBBtnShow, true, false);
+            Send.SendMsg(SendType.PermanentHBBtnShow, true, false);
         }
     }
 
@@ -105,7 +105,7 @@ public class PermanentHB : SingletonMonoBehavior<PermanentHB>
         });
         btnShow = false;
         showTime = Singleton<HBSDKMgr>.Instance.GetHBCD(HBCDType.UpLeft);
-        Send.SendMsg(SendType.PermanetHBBtnShow, false, false);
+        Send.SendMsg(SendType.PermanentHBBtnShow, false, false);
     }
 
     private void Update()

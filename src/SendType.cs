@@ -21,7 +21,7 @@ public enum SendType
     ItemsChange,
     ItemsComplete,
     ItemsCountChange,
-    PermanetHBBtnShow,
+    PermanentHBBtnShow,
     PlayCashFx,
     RemoveHBDrop,
     SetFlyHBTarget,

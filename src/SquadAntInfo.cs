@@ -68,7 +68,7 @@ public class SquadAntInfo : AntInfo
                 break;
 
             case AntState.IntoHole:
-                AddItmes();
+                AddItems();
                 m_state = AntState.OutHole;
                 break;
 

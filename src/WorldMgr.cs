@@ -2,7 +2,7 @@
  * Holds each world's lock state, saved locally as the enum name, and tracks which world is
  * current. WorldMgr.Init builds a WorldInfo per configured world. RefreshCurWorld then records the
  * current world, broadcasts WorldChange and notes the last world that is not locked. Use on an
- * unlocked world calls WorldMgr.RefresWorldState, which moves the current mark onto that world.
+ * unlocked world calls WorldMgr.RefreshWorldState, which moves the current mark onto that world.
  */
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,7 @@ public class WorldInfo
         // With nothing saved, the default Lock text is what gets parsed.
         Enum.TryParse<WorldState>(LocalSave.GetString(string.Format(WORLD_STATE_KEY, Index), WorldState.Lock.ToString()), out m_state);
         // World 1001 is unlocked and made current on first load. This runs while InitDic is still
-        // filling worldDic, so the RefresWorldState pass sees only the worlds already added.
+        // filling worldDic, so the RefreshWorldState pass sees only the worlds already added.
         if (Index == 1001 && State == WorldState.Lock)
         {
             Unlock();
@@ -57,7 +57,7 @@ public class WorldInfo
                 break;
             case WorldState.Unlock:
                 State = WorldState.Cur;
-                Singleton<WorldMgr>.Instance.RefresWorldState(this);
+                Singleton<WorldMgr>.Instance.RefreshWorldState(this);
                 break;
             case WorldState.Cur:
                 break;
@@ -163,7 +163,7 @@ public class WorldMgr : Singleton<WorldMgr>
         }
     }
 
-    public void RefresWorldState(WorldInfo _info)
+    public void RefreshWorldState(WorldInfo _info)
     {
         foreach (var KP in worldDic)
         {

@@ -194,7 +194,7 @@ public class HBTests
         drop.SetPos();
         drop.Drop();
         InProcess.Frames(5);
-        drop.Recliam();
+        drop.Reclaim();
         Vector3 angles = drop.transform.localEulerAngles;
         InProcess.Frames(3);
         Assert.Equal(angles, drop.transform.localEulerAngles);
