@@ -8,7 +8,7 @@ public class GainCoinCtrl : SingletonMonoBehavior<GainCoinCtrl>
         float radius = 0.75f;
         Transform parent = UIRootTwoD.Instance.modalCanvas.transform;
 
-        var perGain = 360f / count;
+        var perAngle = 360f / count;
         for (int i = 0; i < count; i++)
         {
             var hb = Util.AddMissingComponent<HBFlyProxy>(SingletonMonoBehavior<ObjPool>.Instance.GetGO(
@@ -19,7 +19,7 @@ public class GainCoinCtrl : SingletonMonoBehavior<GainCoinCtrl>
 
             hb.Init(_config, auto, disableTime);
 
-            hb.Spawn(gain / count, start, final, radius, 0, perGain * i, 1, animFly);
+            hb.Spawn(gain / count, start, final, radius, 0, perAngle * i, 1, animFly);
         }
     }
 }

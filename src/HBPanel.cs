@@ -119,17 +119,17 @@ public class HBPanel : MonoBehaviour
     void SetFlyHBTarget(params object[] objs)
     {
         HBConfig config = (HBConfig)objs[0];
-        int levelDiff = (int)objs[1];
-        Vector3 targeposition = (Vector3)objs[2];
-        bool isBoss = (bool)objs[3];
+        int gain = (int)objs[1];
+        Vector3 startPos = (Vector3)objs[2];
+        bool auto = (bool)objs[3];
 
-        int curBossScore = (int)objs[4];
-        bool isGrouping = (bool)objs[5];
-        float realCoin = (float)objs[6];
+        int count = (int)objs[4];
+        bool animFly = (bool)objs[5];
+        float disableTime = (float)objs[6];
                 
         Vector3 toPosition = imgCoin.transform.position;
-        SingletonMonoBehavior<GainCoinCtrl>.Instance.ShowFlyEffect(config, levelDiff, targeposition,
-            toPosition, isBoss, curBossScore, isGrouping, realCoin);
+        SingletonMonoBehavior<GainCoinCtrl>.Instance.ShowFlyEffect(config, gain, startPos,
+            toPosition, auto, count, animFly, disableTime);
     }
 
     void ShowTutorial()

@@ -186,14 +186,14 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
 
     private void ResetColor()
     {
-        Color c1 = imgGet.color;
-        c1.a = 1;
+        Color colorImage = imgGet.color;
+        colorImage.a = 1;
 
-        Color c2 = txtGet.color;
-        c2.a = 1;
+        Color colorText = txtGet.color;
+        colorText.a = 1;
 
-        imgGet.color = c1;
-        txtGet.color = c2;
+        imgGet.color = colorImage;
+        txtGet.color = colorText;
     }
 
     private void HBWithDraw(object[] objs)

@@ -31,17 +31,17 @@ public class RefItems : RefBase
         Condition = GetInt("Condition");
     }
 
-    public static RefItems GetRef(int taskId)
+    public static RefItems GetRef(int itemsID)
     {
         RefItems ret = null;
-        if (cacheMap.TryGetValue(taskId, out ret))
+        if (cacheMap.TryGetValue(itemsID, out ret))
         {
             return ret;
         }
         // A missing key is logged and null is returned, so callers must handle null.
         if (ret == null)
         {
-            Debug.LogError("error RefItems key:" + taskId);
+            Debug.LogError("error RefItems key:" + itemsID);
         }
         return ret;
     }

@@ -24,18 +24,18 @@ public class RefWorld : RefBase
 		Profit = GetFloat("Profit");
 		MaxAnt = GetInt("MaxAnt");
 	}
-	public static RefWorld GetRef(int day)
+	public static RefWorld GetRef(int worldID)
 	{
-		RefWorld a = null;
+		RefWorld ret = null;
 		
-		if(cacheMap.TryGetValue(day, out a))
+		if(cacheMap.TryGetValue(worldID, out ret))
 		{
-			return a;
+			return ret;
 		}
-		if(a == null)
+		if(ret == null)
 		{
-			Debug.LogError("error RefWorld key:"+day);
+			Debug.LogError("error RefWorld key:"+worldID);
 		}
-		return a;
+		return ret;
 	}
 }

@@ -47,15 +47,15 @@ public class SquadAntCtrl : SingletonMonoBehavior<SquadAntCtrl>
 
         if (!antsDic.ContainsKey(id))
         {
-            GameObject square = ObjPool.Instance.GetGO("Ant", "SquadAntContainer", transform);
-            SquadAntProxy squareAnt = new SquadAntProxy();
+            GameObject go = ObjPool.Instance.GetGO("Ant", "SquadAntContainer", transform);
+            SquadAntProxy squadAnt = new SquadAntProxy();
 
             // A new ant starts Idle at spawnPos, so the first update with any other state triggers
             // a transition.
-            squareAnt.Init(square, AntState.Idle, pieceID);
-            squareAnt.SetPos(spawnPos);
-            squareAnt.SetLine(spawnPos, GetTargetPos(pieceID));
-            antsDic.Add(id, squareAnt);
+            squadAnt.Init(go, AntState.Idle, pieceID);
+            squadAnt.SetPos(spawnPos);
+            squadAnt.SetLine(spawnPos, GetTargetPos(pieceID));
+            antsDic.Add(id, squadAnt);
         }
 
         antsDic[id].m_Update(state, curTime, maxTime, pieceID);

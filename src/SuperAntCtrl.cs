@@ -39,8 +39,8 @@ public class SuperAntCtrl : SingletonMonoBehavior<SuperAntCtrl>
 
         int index = (int)objs[1];
         AntState state = (AntState)objs[2];
-        float timer = (float)objs[3];
-        float distance = (float)objs[4];
+        float curTime = (float)objs[3];
+        float maxTime = (float)objs[4];
         int pieceID = (int)objs[5];
         float speed = (float)objs[6];
         bool inUse = (bool)objs[7];
@@ -51,10 +51,10 @@ public class SuperAntCtrl : SingletonMonoBehavior<SuperAntCtrl>
             proxy.index = index;
             proxy.antType = type;
             proxy.Init(go, state, pieceID);
-            Vector3 pos1 = GetTargetPos(pieceID);
-            Vector3 pos2 = state == AntState.Back ? pos1 : spawnPos;
-            Vector3 pos3 = state == AntState.Back ? spawnPos : pos1;
-            proxy.SetLine(pos2, pos3);
+            Vector3 targetPos = GetTargetPos(pieceID);
+            Vector3 startPos = state == AntState.Back ? targetPos : spawnPos;
+            Vector3 finalPos = state == AntState.Back ? spawnPos : targetPos;
+            proxy.SetLine(startPos, finalPos);
 
             GameObject fx = SingletonMonoBehavior<ObjPool>.Instance.GetGO("Fx", "SpawnCloud", transform, true);
             fx.transform.position = spawnPos + new Vector3(0, .325f, 0);
@@ -69,7 +69,7 @@ public class SuperAntCtrl : SingletonMonoBehavior<SuperAntCtrl>
         }
         antDic[type][index].SetSpeed(speed);
         antDic[type][index].SetInUse(inUse);
-        antDic[type][index].m_Update(state, timer, distance, pieceID);
+        antDic[type][index].m_Update(state, curTime, maxTime, pieceID);
     }
 
     void WorldChange(object[] objs)
@@ -106,12 +106,12 @@ public class SuperAntCtrl : SingletonMonoBehavior<SuperAntCtrl>
     
     public Vector3 GetTargetPos(int pieceID)
     {
-        Transform item = SingletonMonoBehavior<ItemsCtrl>.Instance.GetPiece(pieceID);
-        if (item != null)
+        Transform piece = SingletonMonoBehavior<ItemsCtrl>.Instance.GetPiece(pieceID);
+        if (piece != null)
         {
-            Vector3 itemPos = SingletonMonoBehavior<ItemsCtrl>.Instance.GetPiecePos(item);
-            Vector3 temp = (spawnPos - itemPos).normalized;
-            itemPos = itemPos + temp;
+            Vector3 itemPos = SingletonMonoBehavior<ItemsCtrl>.Instance.GetPiecePos(piece);
+            Vector3 dir = (spawnPos - itemPos).normalized;
+            itemPos = itemPos + dir;
             itemPos.y = 0;
             return itemPos;
         }

@@ -145,28 +145,28 @@ public class UpgradeInfo
 
     public double GetWorkerCost(int lv)
     {
-        double speedCost = 0;
+        double workerCost = 0;
         for (int i = 1; i <= lv; i++)
         {
-            speedCost += 5 * Math.Pow(2.6f, 0.1 * (i - 1));
-            speedCost = Math.Round(speedCost);
+            workerCost += 5 * Math.Pow(2.6f, 0.1 * (i - 1));
+            workerCost = Math.Round(workerCost);
         }
 
-        return speedCost;
+        return workerCost;
     }
 
     public double GetStrengthCost(int lv)
     {
-        double speedCost = 0;
+        double strengthCost = 0;
         for (int i = 1; i <= lv; i++)
         {
-            speedCost += 378 * Math.Pow(475, 0.1 * (i - 1));
-            speedCost = Math.Round(speedCost);
+            strengthCost += 378 * Math.Pow(475, 0.1 * (i - 1));
+            strengthCost = Math.Round(strengthCost);
         }
         // Level 1 gives 378 minus the fixed 78, which is 300; at level 0 the loop adds nothing and
         // the result is -78.
-        speedCost = speedCost - 78;
-        return speedCost;
+        strengthCost = strengthCost - 78;
+        return strengthCost;
     }
 }
 

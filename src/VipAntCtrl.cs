@@ -10,7 +10,7 @@ public class VipAntCtrl : SingletonMonoBehavior<VipAntCtrl>
 
     private Transform vipAnt;
     private Animator animAnt;
-    private VIPAntAnim VIPAntAnim;
+    private VIPAntAnim vipAntAnim;
     private ParticleSystem psCloud;
     private BoxCollider m_collider;
     private Canvas canvas;
@@ -140,8 +140,8 @@ public class VipAntCtrl : SingletonMonoBehavior<VipAntCtrl>
         vipAnt = go.transform;
         vipAnt.position = spawnPos;
         animAnt = vipAnt.GetComponent<Animator>();
-        VIPAntAnim = vipAnt.GetComponent<VIPAntAnim>();
-        VIPAntAnim.callback += VipMoveComplete;
+        vipAntAnim = vipAnt.GetComponent<VIPAntAnim>();
+        vipAntAnim.callback += VipMoveComplete;
         psCloud = Util.GetChildControl<ParticleSystem>(go, "SpawnCloud (1)");
         m_collider = Util.GetChildControl<BoxCollider>(go, "Collider");
         m_collider.enabled = false;
