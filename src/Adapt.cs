@@ -17,7 +17,7 @@ public class Adapt : MonoBehaviour
     private void Awake()
     {
         rt = gameObject.GetComponent<RectTransform>();
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         // Examples: 1536x2048 gives 0.75 (ipadScale plus ipadOffsetPos), 1080x1920 gives 0.5625
         // (baseScale, position unchanged), and 1125x2436 gives about 0.46 (iphoneXScale plus
         // iphoneXOffsetPos).

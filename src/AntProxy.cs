@@ -50,7 +50,7 @@ public class AntProxy
 
     private TrailRenderer trail;
 
-    private ParticleSystem psDoubleSpeed;  // 双倍速度psPS
+    private ParticleSystem psDoubleSpeed;  // 双倍速度PS
 
     /// <summary>
     /// If either this or clickAcc is set, psDoubleSpeed plays while the ant is in Walk or Back;
@@ -267,7 +267,7 @@ public class AntProxy
         if (trans != null)
         {
             trans.SetParent(piecesParent);
-            trans.localPosition = Vector3.zero + new Vector3(0, pieceList.Count * 0.5f, 0);
+            trans.localPosition = new Vector3(0, pieceList.Count * 0.5f, 0);
             trans.localScale = Vector3.one;
 
             pieceList.Add(trans);

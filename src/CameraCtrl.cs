@@ -32,13 +32,13 @@ public class CameraCtrl : SingletonMonoBehavior<CameraCtrl>
     /// <summary> 注册消息 </summary>
     private void InitMsg()
     {
-        Send.RegisterMsg(SendType.CtrlUp, new BroadcastCallBack(CtrlUp));
+        Send.RegisterMsg(SendType.CtrlUp, CtrlUp);
     }
 
     /// <summary> 删除消息 </summary>
     private void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.CtrlUp, new BroadcastCallBack(CtrlUp));
+        Send.UnregisterMsg(SendType.CtrlUp, CtrlUp);
     }
 
     /// <summary> 拖动松开 </summary>

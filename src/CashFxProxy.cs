@@ -36,6 +36,6 @@ public class CashFxProxy : MonoBehaviour
 	{
 		SingletonMonoBehavior<ObjPool>.Instance.Recycle(gameObject, false);
 	}
-    private DG.Tweening.Tweener tweener;
+    private Tweener tweener;
 	private SpriteRenderer sr;
 }

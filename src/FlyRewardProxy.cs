@@ -164,7 +164,7 @@ public class FlyRewardProxy : MonoBehaviour
 
     IEnumerator CoRepeMove()
     {
-        yield return new WaitForSeconds(7f);
+        yield return new WaitForSeconds(ANIM_TIME + WAIT_TIME);
         RepeMove();
     }
 

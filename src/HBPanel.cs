@@ -4,14 +4,14 @@ using UnityEngine.UI;
 
 public class HBPanel : MonoBehaviour
 {
-    UnityEngine.UI.Image imgCoin;
-    UnityEngine.UI.Text txtCoin;
+    Image imgCoin;
+    Text txtCoin;
 
-    UnityEngine.UI.Image imgGet;
-    UnityEngine.UI.Text txtGet;
+    Image imgGet;
+    Text txtGet;
     Vector3 posGet;
 
-    UnityEngine.UI.Button btnClick;
+    Button btnClick;
     Image imgDot;
 
     Tweener tweener;
@@ -26,15 +26,15 @@ public class HBPanel : MonoBehaviour
 
     public void Init()
     {
-        imgCoin = Util.GetChildControl<UnityEngine.UI.Image>(gameObject, "imgCoin");
-        txtCoin = Util.GetChildControl<UnityEngine.UI.Text>(gameObject, "txtGold");
+        imgCoin = Util.GetChildControl<Image>(gameObject, "imgCoin");
+        txtCoin = Util.GetChildControl<Text>(gameObject, "txtGold");
 
-        imgGet = Util.GetChildControl<UnityEngine.UI.Image>(gameObject, "imgGet");
+        imgGet = Util.GetChildControl<Image>(gameObject, "imgGet");
         txtGet = Util.GetChildControl<Text>(gameObject, "imgGet/txtGet");
         posGet = imgGet.transform.localPosition;
         imgGet.gameObject.SetActive(false);
         
-        btnClick = Util.GetChildControl<UnityEngine.UI.Button>(gameObject, "Button");
+        btnClick = Util.GetChildControl<Button>(gameObject, "Button");
         imgDot = Util.GetChildControl<Image>(gameObject, "Button/imgDot");
         imgDot.gameObject.SetActive(false);
 
@@ -99,7 +99,7 @@ public class HBPanel : MonoBehaviour
         tweener = imgGet.transform.DOLocalMoveY(posGet.y - 50, 0.5f).OnComplete(() =>
         {
             tweener = imgGet.DOFade(0f, 1f);
-            tweener2 = txtGet.DOFade(0f, 1f); ;
+            tweener2 = txtGet.DOFade(0f, 1f);
         });
 
         ShowTutorial();

@@ -20,11 +20,11 @@ public class HBRecordView
     {
         go = _go;
 
-        txtDate = Util.GetChildControl<UnityEngine.UI.Text>(go, "txtDate");
-        txtMoney = Util.GetChildControl<UnityEngine.UI.Text>(go, "txtMoney");
-        txtDesc = Util.GetChildControl<UnityEngine.UI.Text>(go, "txtDesc");
-        imgState = Util.GetChildControl<UnityEngine.UI.Image>(go, "imgState");
-        txtState = Util.GetChildControl<UnityEngine.UI.Text>(go, "imgState/txtState");
+        txtDate = Util.GetChildControl<Text>(go, "txtDate");
+        txtMoney = Util.GetChildControl<Text>(go, "txtMoney");
+        txtDesc = Util.GetChildControl<Text>(go, "txtDesc");
+        imgState = Util.GetChildControl<Image>(go, "imgState");
+        txtState = Util.GetChildControl<Text>(go, "imgState/txtState");
     }
 
     public void SetData(HBWithDrawRecordData _data)

@@ -10,7 +10,7 @@ public class HBRecordWindow : BaseWindowWrapper<HBRecordWindow>
 
     protected override void InitCtrl()
     {
-        btnClose = Util.GetChildControl<UnityEngine.UI.Button>(gameObject, "imgBG/btnClose");
+        btnClose = Util.GetChildControl<Button>(gameObject, "imgBG/btnClose");
         viewPrefab = Util.GetChildControl<Transform>(gameObject, "imgBG/Scroll/layout/view").gameObject;
         viewPrefab.SetActive(false);
     }

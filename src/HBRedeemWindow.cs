@@ -388,7 +388,7 @@ public class HBRedeemWindow : BaseWindowWrapper<HBRedeemWindow>
     {
         int beans = Singleton<HBSDKMgr>.Instance.curHBCount;
         txtHB.text = AcNumMgr.ACNum(beans);
-        float cash = (float)beans / 1000f;
+        float cash = beans / 1000f;
         cash = ((int)cash) / 10f;
         txtMoney.text = "约：" + cash + "元";
     }

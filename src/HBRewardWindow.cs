@@ -205,8 +205,8 @@ public class HBRewardWindow : BaseWindowWrapper<HBRewardWindow>
         txtMoneyTip.text = "<color='#2FDC7E'>" + (mul > 1 && hbConfig.type != 2 ? mul + "倍领取" : "领取") + "</color>后可兑换" + videoCount +"元";
         // The ad icon is hidden only for type 2, the close button starts visible only for types 0
         // and 1, and the collect button is shown only for type 3.
-        imgAD.gameObject.SetActive(hbConfig.type == 2 ? false : true);
-        btnClose.gameObject.SetActive(hbConfig.type == 0 || hbConfig.type == 1 ? true : false);
+        imgAD.gameObject.SetActive(hbConfig.type != 2);
+        btnClose.gameObject.SetActive(hbConfig.type == 0 || hbConfig.type == 1);
         switch (hbConfig.type)
         {
             case 0: break;
@@ -215,7 +215,7 @@ public class HBRewardWindow : BaseWindowWrapper<HBRewardWindow>
             case 3: txtADDesc.text = "领取" + AcNumMgr.ACNum(hbConfig.videovalue); txtCollect.text = "直接领取"; break;
         }
 
-        btnCollect.gameObject.SetActive(hbConfig.type == 3 ? true : false);
+        btnCollect.gameObject.SetActive(hbConfig.type == 3);
     }
 
     IEnumerator DelayClose()

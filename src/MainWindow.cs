@@ -147,7 +147,7 @@ public class MainWindow : BaseWindowWrapper<MainWindow>
         if (temp == null)
         {
             temp = SingletonMonoBehavior<ObjPool>.Instance.GetGO("FX", "Effect_click", transform, true, false).transform;
-            effectPool.Add(temp as Transform);
+            effectPool.Add(temp);
         }
 
         temp.gameObject.SetActive(false);

@@ -35,7 +35,6 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
     {
         // Path "UI" with name "Coin" gives "UI/Coin", and an empty path gives just "Coin".
         string hashKey = (string.IsNullOrEmpty(path) ? "" : path + "/") + prefabName;
-        string hashPrefabKey = hashKey;
         GameObject go;
         // 对象池存在该物体，并且数量大于0
         if (poolDic.ContainsKey(hashKey) && poolDic[hashKey].Count > 0)
@@ -67,17 +66,17 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
         }
         else
         {
-            if (prefabDic.ContainsKey(hashPrefabKey))
+            if (prefabDic.ContainsKey(hashKey))
             {
-                go = Instantiate(prefabDic[hashPrefabKey], parentTrans) as GameObject;
+                go = Instantiate(prefabDic[hashKey], parentTrans);
             }
             else
             {
                 GameObject prefabObj = Singleton<LocalAssetMgr>.Instance.Load_Prefab(hashKey);
-                go = Instantiate(prefabObj, parentTrans) as GameObject;
+                go = Instantiate(prefabObj, parentTrans);
                 // The loaded prefab is cached, so later misses for this name instantiate without
                 // loading again.
-                prefabDic.Add(hashPrefabKey, prefabObj);
+                prefabDic.Add(hashKey, prefabObj);
             }
 
             go.name = hashKey;
@@ -99,7 +98,7 @@ public class ObjPool : SingletonMonoBehavior<ObjPool>
     public GameObject Recycle(GameObject o, bool isResetParent = false)
     {
         //这个hashCode就是我们上面说的，预设体通过find方法或者clone出来的游戏物体的名字
-        string hashKey = o.gameObject.name;
+        string hashKey = o.name;
 
         //判断对象池里面有没有存储这个游戏物体
         if (!poolDic.ContainsKey(hashKey))

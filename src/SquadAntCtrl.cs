@@ -25,13 +25,13 @@ public class SquadAntCtrl : SingletonMonoBehavior<SquadAntCtrl>
     /// <summary> 注册消息  </summary>
     private void InitMsg()
     {
-        Send.RegisterMsg(SendType.SquadAntMsg, new BroadcastCallBack(SquadAntMsg));
+        Send.RegisterMsg(SendType.SquadAntMsg, SquadAntMsg);
     }
 
     /// <summary> 移除消息  </summary>
     private void ClearMsg()
     {
-        Send.UnregisterMsg(SendType.SquadAntMsg, new BroadcastCallBack(SquadAntMsg));
+        Send.UnregisterMsg(SendType.SquadAntMsg, SquadAntMsg);
     }
 
     /// <summary> 战队蚂蚁消息更新  </summary>
